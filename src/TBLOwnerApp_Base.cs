@@ -65,6 +65,7 @@ namespace lorrevia.com.BCL.DB
 			m_OwnerID = "";
 			m_AppType = AppTypeCode.Monitor;
 			m_AppOwnerID = "";
+			m_AppOwnerCD = "";
 			m_AppStartTime = UTCDateTime.InitialDateTime;
 			m_AppEndTime = UTCDateTime.InitialDateTime;
 			m_CreateTime = UTCDateTime.InitialDateTime;

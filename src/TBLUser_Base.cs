@@ -266,7 +266,7 @@ namespace lorrevia.com.BCL.DB
 			// and then SetValue updates the subclass.
 			m_UserID = inTBLUser.UserID;
 			m_UserRoleType = inTBLUser.UserRoleType;
-			m_Enable = inTBLUser.Enable;
+			m_Enable = inTBLUser.Enable_Strict;
 			m_OwnerID = inTBLUser.OwnerID;
 			m_UserCD = inTBLUser.UserCD;
 			m_Information = inTBLUser.Information;
