@@ -51,6 +51,7 @@ namespace lorrevia.com.BCL.DB.Tests
 
                     TestRecords l_Records = TestRecords.InsertOneOfEach(l_Connection, TestDB.Unique("M"));
                     l_Records.AssertEachCanBeRead(l_Connection);
+                    l_Records.AssertEachCanBeUpdatedAndDeleted(l_Connection);
 
                     TestDB.Execute("DROP DATABASE `" + l_NewName + "`", l_Connection);
                 }
@@ -118,6 +119,26 @@ namespace lorrevia.com.BCL.DB.Tests
             Assert.Equal(Billing.MonthlyOwnerBillingID, TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetail(Detail.MonthlyBillingDetailID, inConnection).MonthlyOwnerBillingID);
             Assert.Equal(Detail.MonthlyBillingDetailID, TBLMonthlyBillingNode.GetTBLMonthlyBillingNode(Node.MonthlyBillingNodeID, inConnection).MonthlyBillingDetailID);
             Assert.Equal(Detail.MonthlyBillingDetailID, TBLMonthlyBillingOther.GetTBLMonthlyBillingOther(Other.MonthlyBillingOtherID, inConnection).MonthlyBillingDetailID);
+        }
+
+        internal void AssertEachCanBeUpdatedAndDeleted(DBConnectionBase inConnection)
+        {
+            DBTableSQL[] l_Records = { Department, Owner, OwnerApp, User, UserJunction, HookUser, Billing, Detail, Node, Other };
+            foreach (DBTableSQL l_Record in l_Records)
+            {
+                l_Record.Update(inConnection);
+                l_Record.Delete(inConnection);
+            }
+            Assert.Empty(TBLDepartment.GetTBLDepartments("Select * From U03T", inConnection));
+            Assert.Empty(TBLUniversalOwner.GetTBLUniversalOwners("Select * From U01T", inConnection));
+            Assert.Empty(TBLOwnerApp.GetTBLOwnerApps("Select * From U02T", inConnection));
+            Assert.Empty(TBLUser.GetTBLUsers("Select * From U20T", inConnection));
+            Assert.Empty(TBLUserJunction.GetTBLUserJunctions("Select * From U21T", inConnection));
+            Assert.Empty(TBLHookUser.GetTBLHookUsers("Select * From U22T", inConnection));
+            Assert.Empty(TBLMonthlyOwnerBilling.GetTBLMonthlyOwnerBillings("Select * From U11T", inConnection));
+            Assert.Empty(TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetails("Select * From U12T", inConnection));
+            Assert.Empty(TBLMonthlyBillingOther.GetTBLMonthlyBillingOthers("Select * From U14T", inConnection));
+            Assert.Equal(0, TestDB.Execute("Delete From U13T", inConnection));
         }
     }
 }
