@@ -136,8 +136,8 @@ namespace lorrevia.com.BCL.DB.Tests
                 TBLMonthlyBillingDetail l_Empty = new TBLMonthlyBillingDetail();
                 l_Empty.BillingAppType = BillingAppTypeCode.Monitor_Node;
                 l_Empty.Insert(l_Connection);
-                TestDB.Execute("UPDATE U12T SET U12101 = '旧名', U12102 = '旧備考', U12200 = '' WHERE U12000 = "
-                    + DBTableSQLBase.SetDBString(l_Empty.MonthlyBillingDetailID), l_Connection);
+                TestDB.Execute("UPDATE U12T SET U12101 = @p0, U12102 = @p1, U12200 = @p2 WHERE U12000 = @p3",
+                    "旧名", "旧備考", string.Empty, l_Empty.MonthlyBillingDetailID);
                 TBLMonthlyBillingDetail l_Read = TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetail(l_Empty.MonthlyBillingDetailID, l_Connection);
                 Assert.Equal("旧名", l_Read.BillingName);
                 Assert.Equal("旧備考", l_Read.Remarks);
@@ -146,8 +146,7 @@ namespace lorrevia.com.BCL.DB.Tests
                 BSTRX l_Three = new BSTRX(3);
                 l_Three[0] = "名前";
                 l_Three[2] = "NODE-9";
-                TestDB.Execute("UPDATE U12T SET U12200 = " + DBTableSQLBase.SetDBString(l_Three.Base64Extension) + " WHERE U12000 = "
-                    + DBTableSQLBase.SetDBString(l_Empty.MonthlyBillingDetailID), l_Connection);
+                TestDB.Execute("UPDATE U12T SET U12200 = @p0 WHERE U12000 = @p1", l_Three.Base64Extension, l_Empty.MonthlyBillingDetailID);
                 l_Read = TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetail(l_Empty.MonthlyBillingDetailID, l_Connection);
                 Assert.Equal("名前", l_Read.BillingName);
                 Assert.Equal("NODE-9", l_Read.NodeID);

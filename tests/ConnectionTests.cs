@@ -43,9 +43,7 @@ namespace lorrevia.com.BCL.DB.Tests
 
                 using (BCLDBConnect l_Connection = new BCLDBConnect(TestDB.c_AppName))
                 {
-                    string l_Comment = TestDB.ReadText(
-                        "Select SCHEMA_COMMENT From information_schema.SCHEMATA Where SCHEMA_NAME = " + DBTableSQLBase.SetDBString(l_NewName),
-                        "SCHEMA_COMMENT", l_Connection);
+                    string l_Comment = (string)TestDB.Scalar("Select SCHEMA_COMMENT From information_schema.SCHEMATA Where SCHEMA_NAME = @p0", l_NewName);
                     Assert.Contains("2048 MB", l_Comment);
                     Assert.Contains("256 MB", l_Comment);
 
@@ -53,7 +51,7 @@ namespace lorrevia.com.BCL.DB.Tests
                     l_Records.AssertEachCanBeRead(l_Connection);
                     l_Records.AssertEachCanBeUpdatedAndDeleted(l_Connection);
 
-                    TestDB.Execute("DROP DATABASE `" + l_NewName + "`", l_Connection);
+                    TestDB.Execute("DROP DATABASE `" + l_NewName + "`");
                 }
             }
             finally
@@ -138,7 +136,7 @@ namespace lorrevia.com.BCL.DB.Tests
             Assert.Empty(TBLMonthlyOwnerBilling.GetTBLMonthlyOwnerBillings("Select * From U11T", inConnection));
             Assert.Empty(TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetails("Select * From U12T", inConnection));
             Assert.Empty(TBLMonthlyBillingOther.GetTBLMonthlyBillingOthers("Select * From U14T", inConnection));
-            Assert.Equal(0, TestDB.Execute("Delete From U13T", inConnection));
+            Assert.Equal(0, TestDB.Execute("Delete From U13T"));
         }
     }
 }

@@ -58,8 +58,7 @@ namespace lorrevia.com.BCL.DB.Tests
                 l_Hook.Insert(l_Connection);
                 BSTRX l_Old = new BSTRX(1);
                 l_Old[0] = "OLD";
-                TestDB.Execute("UPDATE U22T SET U22900 = " + DBTableSQLBase.SetDBString(l_Old.Base64Extension)
-                    + " WHERE U22000 = " + DBTableSQLBase.SetDBString(l_Hook.HookID), l_Connection);
+                TestDB.Execute("UPDATE U22T SET U22900 = @p0 WHERE U22000 = @p1", l_Old.Base64Extension, l_Hook.HookID);
 
                 TBLHookUser l_Read = TBLHookUser.GetTBLHookUser(l_Hook.HookID, l_Connection);
                 Assert.Equal("OLD", l_Read.NotificationCD);

@@ -58,8 +58,8 @@ namespace lorrevia.com.BCL.DB.Tests
                 l_Owner.SetOwnerIDFromOwnerCD(TestDB.Unique("OWN"));
                 l_Owner.UpdateKickerPlan(KickerPlanCode.Plan_D, UTCDateTime.NowDateTime);
                 l_Owner.Insert(l_Connection);
-                TestDB.Execute("UPDATE U01T SET U01201 = 9910, U01801 = '0', U01800 = NULL, U01002 = 'plain name' WHERE U01000 = "
-                    + DBTableSQLBase.SetDBString(l_Owner.OwnerID), l_Connection);
+                TestDB.Execute("UPDATE U01T SET U01201 = @p0, U01801 = @p1, U01800 = NULL, U01002 = @p2 WHERE U01000 = @p3",
+                    9910, "0", "plain name", l_Owner.OwnerID);
 
                 TBLUniversalOwner l_Read = TBLUniversalOwner.GetTBLUniversalOwner(l_Owner.OwnerID, l_Connection);
                 Assert.Equal(BillingTypeCode.SDE, l_Read.BillingType);

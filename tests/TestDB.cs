@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using lorrevia.com.Bridge.DB;
+using MySqlConnector;
 using Xunit;
 
 // The tests share one database and the settings file, so they run one at a time.
@@ -31,22 +31,38 @@ namespace lorrevia.com.BCL.DB.Tests
             return new BCLDBConnect(c_AppName);
         }
 
-        /// <summary>Runs SQL that the record classes have no statement for.</summary>
-        internal static int Execute(string inSQL, DBConnectionBase inConnection)
+        /// <summary>
+        /// Runs SQL that the record classes have no statement for, with its values as parameters
+        /// (@p0, @p1, …), on a connection of its own to the database INIBCLDB names.
+        /// </summary>
+        internal static int Execute(string inSQL, params object[] inValues)
         {
-            return DBTableSQLBase.ExecuteNonQuery(inSQL, inConnection);
+            return (int)Run(inSQL, inValues, l_Command => l_Command.ExecuteNonQuery());
         }
 
-        /// <summary>The text of one column of the first row a select gives.</summary>
-        internal static string ReadText(string inSelect, string inColumn, DBConnectionBase inConnection)
+        /// <summary>The first column of the first row that a select gives.</summary>
+        internal static object Scalar(string inSQL, params object[] inValues)
         {
-            string l_Text = null;
-            DBTableSQLBase.GetTBL(inSelect, inConnection, l_Reader =>
+            return Run(inSQL, inValues, l_Command => l_Command.ExecuteScalar());
+        }
+
+        private static object Run(string inSQL, object[] inValues, Func<MySqlCommand, object> inRun)
+        {
+            using (MySqlConnection l_Connection = new MySqlConnection(new MySqlConnectionStringBuilder
             {
-                l_Text = l_Reader.GetDBString(inColumn);
-                return new DBTableBase();
-            });
-            return l_Text;
+                Server = INIBCLDB.DBFQDN,
+                Port = (uint)INIBCLDB.DBPort,
+                Database = INIBCLDB.DBName,
+                UserID = INIBCLDB.DBUser,
+                Password = INIBCLDB.DBPassword,
+            }.ConnectionString))
+            using (MySqlCommand l_Command = l_Connection.CreateCommand())
+            {
+                l_Connection.Open();
+                l_Command.CommandText = inSQL;
+                for (int i = 0; i < inValues.Length; i++) l_Command.Parameters.AddWithValue("@p" + i, inValues[i]);
+                return inRun(l_Command);
+            }
         }
 
         /// <summary>A string no other test uses.</summary>

@@ -55,8 +55,7 @@ namespace lorrevia.com.BCL.DB.Tests
                 l_Old[6] = "True";
                 l_Old[7] = "False";
                 l_Old[8] = "False";
-                TestDB.Execute("UPDATE U20T SET U20800 = " + DBTableSQLBase.SetDBBase64ExtensionString(l_Old.Plain)
-                    + " WHERE U20000 = " + DBTableSQLBase.SetDBString(l_User.UserID), l_Connection);
+                TestDB.Execute("UPDATE U20T SET U20800 = @p0 WHERE U20000 = @p1", ConvertMethod.String2Base64Extension(l_Old.Plain), l_User.UserID);
 
                 TBLUser l_Read = TBLUser.GetTBLUser(l_User.UserID, l_Connection);
                 Assert.Equal("plain-password", l_Read.Password);
