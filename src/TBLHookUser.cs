@@ -128,14 +128,14 @@ namespace lorrevia.com.BCL.DB
                 }
                 else
                 {
-                    // With 3 or more items, indexes 3 to 6 are also read, so a list of 3 to 6
-                    // items throws; bool.Parse and int.Parse also throw on malformed text.
+                    // A flag missing from a shorter list, saved before the flags existed, is
+                    // false; bool.Parse and int.Parse throw on malformed text.
                     NotificationType = (NotificationTypeCode)int.Parse(strEx[1]);
                     HookName = strEx[2];
-                    UseAnalyze_CloudWatchAlarmName = bool.Parse(strEx[3]);
-                    UseAnalyze_CloudWatchStateChange = bool.Parse(strEx[4]);
-                    UseAnalyze_MailSubject = bool.Parse(strEx[5]);
-                    UseAnalyze_MailBody = bool.Parse(strEx[6]);
+                    UseAnalyze_CloudWatchAlarmName = strEx.Items.Length > 3 && bool.Parse(strEx[3]);
+                    UseAnalyze_CloudWatchStateChange = strEx.Items.Length > 4 && bool.Parse(strEx[4]);
+                    UseAnalyze_MailSubject = strEx.Items.Length > 5 && bool.Parse(strEx[5]);
+                    UseAnalyze_MailBody = strEx.Items.Length > 6 && bool.Parse(strEx[6]);
                 }
             }
         }

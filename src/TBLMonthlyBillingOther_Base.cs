@@ -40,6 +40,7 @@ namespace lorrevia.com.BCL.DB
             MonthlyBillingOtherID = GUID.GetGUID();
             MonthlyBillingDetailID = string.Empty;
             Billing = 0;
+            SortKey = string.Empty;
             CreateTime = UTCDateTime.InitialDateTime;
             UpdateTime = UTCDateTime.InitialDateTime;
             UpdateCount = 0;

@@ -114,33 +114,40 @@ namespace lorrevia.com.BCL.DB
             // owners committed and deleted while later ones remain.
             foreach (TBLMonthlyOwnerBilling tblMonthlyOwnerBilling in billings) {
                 inBCLDBConnect.BeginTransaction();
-                // Detail rows are fetched inside the transaction so their child deletes and the
-                // detail delete commit together with the owner row.
-                TBLMonthlyBillingDetail[] monthlyBillingDetails
-                    = TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetails(
-                    string.Format("Select * From U12T Where U12001 = {0}", SetDBString(tblMonthlyOwnerBilling.MonthlyOwnerBillingID)), inBCLDBConnect);
-                // U13T and U14T rows are removed before their U12T detail row, and every detail
-                // before the owner row, so no child row is left pointing at a deleted parent.
-                foreach (TBLMonthlyBillingDetail tblMonthlyBillingDetail in monthlyBillingDetails) {
-                    // The counts add the rows each statement reports, so a detail with no worker
-                    // rows adds zero here.
-                    outDeleteU13T
-                        += DBTableSQLBase.ExecuteNonQuery(
-                        string.Format("Delete From U13T Where U13001 = {0}", SetDBString(tblMonthlyBillingDetail.MonthlyBillingDetailID)), inBCLDBConnect);
-                    outDeleteU14T
-                        += DBTableSQLBase.ExecuteNonQuery(
-                            string.Format("Delete From U14T Where U14001 = {0}", SetDBString(tblMonthlyBillingDetail.MonthlyBillingDetailID)), inBCLDBConnect);
-                    // Delete goes through the optimistic check on the update counter, so a detail
-                    // changed since it was read is not matched by the delete statement.
-                    tblMonthlyBillingDetail.Delete(inBCLDBConnect);
-                    // This counts detail objects processed, not rows the delete statement
-                    // reported, unlike the U13T and U14T counts.
-                    outDeleteU12T++;
+                // A failure rolls this owner's transaction back, so no lock or open transaction
+                // is left on the connection.
+                try {
+                    // Detail rows are fetched inside the transaction so their child deletes and the
+                    // detail delete commit together with the owner row.
+                    TBLMonthlyBillingDetail[] monthlyBillingDetails
+                        = TBLMonthlyBillingDetail.GetTBLMonthlyBillingDetails(
+                        string.Format("Select * From U12T Where U12001 = {0}", SetDBString(tblMonthlyOwnerBilling.MonthlyOwnerBillingID)), inBCLDBConnect);
+                    // U13T and U14T rows are removed before their U12T detail row, and every detail
+                    // before the owner row, so no child row is left pointing at a deleted parent.
+                    foreach (TBLMonthlyBillingDetail tblMonthlyBillingDetail in monthlyBillingDetails) {
+                        // The counts add the rows each statement reports, so a detail with no worker
+                        // rows adds zero here.
+                        outDeleteU13T
+                            += DBTableSQLBase.ExecuteNonQuery(
+                            string.Format("Delete From U13T Where U13001 = {0}", SetDBString(tblMonthlyBillingDetail.MonthlyBillingDetailID)), inBCLDBConnect);
+                        outDeleteU14T
+                            += DBTableSQLBase.ExecuteNonQuery(
+                                string.Format("Delete From U14T Where U14001 = {0}", SetDBString(tblMonthlyBillingDetail.MonthlyBillingDetailID)), inBCLDBConnect);
+                        // Delete goes through the optimistic check on the update counter, so a detail
+                        // changed since it was read is not matched by the delete statement.
+                        tblMonthlyBillingDetail.Delete(inBCLDBConnect);
+                        // This counts detail objects processed, not rows the delete statement
+                        // reported, unlike the U13T and U14T counts.
+                        outDeleteU12T++;
+                    }
+                    // The owner row is deleted last, after all its details, and shares the same
+                    // optimistic counter check.
+                    tblMonthlyOwnerBilling.Delete(inBCLDBConnect);
+                    outDeleteU11T++;
+                } catch {
+                    inBCLDBConnect.RollbackTransaction();
+                    throw;
                 }
-                // The owner row is deleted last, after all its details, and shares the same
-                // optimistic counter check.
-                tblMonthlyOwnerBilling.Delete(inBCLDBConnect);
-                outDeleteU11T++;
                 inBCLDBConnect.CommitTransaction();
             }
             return true;

@@ -178,6 +178,20 @@ namespace lorrevia.com.BCL.DB.Tests
 
                 Assert.False(TBLMonthlyOwnerBilling.DeleteMonth(l_Connection, l_Month, out l_U11T, out l_U12T, out l_U13T, out l_U14T));
                 Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { l_U11T, l_U12T, l_U13T, l_U14T });
+
+                // Another session holds the other line, so its delete fails after the node's:
+                // the owner's transaction is rolled back and the node row is back.
+                string l_Failing = TestDB.Unique("M");
+                string l_DetailID = InsertDetail(l_Connection, InsertBilling(l_Connection, l_Failing)).MonthlyBillingDetailID;
+                using (BCLDBConnect l_Holder = TestDB.Open())
+                {
+                    l_Holder.BeginTransaction();
+                    TBLMonthlyBillingOther.GetTBLMonthlyBillingOthers("Select * From U14T with (UPDLOCK) Where U14001 = " + DBTableSQLBase.SetDBString(l_DetailID), l_Holder);
+                    DBTableSQLBase.ExecuteNonQuery("SET SESSION innodb_lock_wait_timeout = 1", l_Connection);
+                    Assert.ThrowsAny<System.Exception>(() => TBLMonthlyOwnerBilling.DeleteMonth(l_Connection, l_Failing, out l_U11T, out l_U12T, out l_U13T, out l_U14T));
+                    Assert.False(l_Connection.InTransaction);
+                }
+                Assert.Equal(1L, System.Convert.ToInt64(TestDB.Scalar("SELECT COUNT(*) FROM U13T WHERE U13001 = @p0", l_DetailID)));
             }
         }
     }

@@ -42,6 +42,13 @@ namespace lorrevia.com.Bridge.DB
             m_Transaction = null;
         }
 
+        public void RollbackTransaction()
+        {
+            m_Transaction.Rollback();
+            m_Transaction.Dispose();
+            m_Transaction = null;
+        }
+
         public void Dispose()
         {
             if (m_Transaction != null) m_Transaction.Dispose();
