@@ -70,7 +70,7 @@ namespace lorrevia.com.BCL.DB
 			m_AppEndTime = UTCDateTime.InitialDateTime;
 			m_CreateTime = UTCDateTime.InitialDateTime;
 			m_UpdateTime = UTCDateTime.InitialDateTime;
-			m_UpdateCount = (int)0;
+			m_UpdateCount = 0;
 
 			ClearValue();
 		}

@@ -108,7 +108,7 @@ namespace lorrevia.com.BCL.DB {
 			// five errors at 10:00 lock until 10:30, after which the lock lapses on its own
 			// without resetting the count.
 			get {
-				var ini = INIWebEnvironments.GetInstance() as INIWebEnvironments;
+				var ini = INIWebEnvironments.GetInstance();
 				if (LoginErrorCount >= ini.LoginErrorBorderCount) {
 					if ((UTCDateTime.NowDateTime.DateTime - LoginErrorTime.DateTime).TotalMinutes < ini.LoginErrorClearIntervalMinutes) {
 						return true;
