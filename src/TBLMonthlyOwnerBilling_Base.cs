@@ -175,8 +175,7 @@ namespace lorrevia.com.BCL.DB
 			// counter is inserted unchanged.
 			this.m_CreateTime = UTCDateTime.NowDateTime;
 			this.m_UpdateTime = new UTCDateTime(this.m_CreateTime.DateTime);
-			string sqlstr
-				= "INSERT INTO U11T (U11000,U11001,U11002,"
+			return "INSERT INTO U11T (U11000,U11001,U11002,"
 				+ "U11101,U11102,U11151,"
 				+ "U11201,U11202,U11301,"
 				+ "U11901,U11902,U11903"
@@ -186,7 +185,6 @@ namespace lorrevia.com.BCL.DB
 				+ SetDBString(this.m_UsageMonth) + "," + SetDBInt(this.m_TotalBilling) + "," + ((int)this.m_SDELinkType).ToString() + ","
 				+ SetDBUTCDateTime(this.m_CreateTime) + "," + SetDBUTCDateTime(this.m_UpdateTime) + "," + SetDBInt(this.m_UpdateCount)
 				+ ")";
-			return sqlstr;
 		}
 
 		/// <summary>
@@ -217,8 +215,7 @@ namespace lorrevia.com.BCL.DB
 			// is still 4.
 			this.m_UpdateCount++;
 			this.m_UpdateTime = UTCDateTime.NowDateTime;
-			string sqlstr
-				= "UPDATE U11T SET "
+			return "UPDATE U11T SET "
 				+ "U11001=" + SetDBString(this.m_DepartmentID)
 				+ ",U11002=" + SetDBString(this.m_OwnerID)
 				+ ",U11101=" + ((int)this.m_BillingType).ToString()
@@ -232,7 +229,6 @@ namespace lorrevia.com.BCL.DB
 				+ ",U11903=" + SetDBInt(this.m_UpdateCount)
 				+ " WHERE U11000 = " + SetDBString(this.m_MonthlyOwnerBillingID)
 				+ " AND U11903 = " + SetDBInt(this.m_RecoverUpCount);
-			return sqlstr;
 		}
 
 		/// <summary>
@@ -261,11 +257,9 @@ namespace lorrevia.com.BCL.DB
 			// Incremented so the object no longer matches the row it was read from; RecoverMethod
 			// puts it back if the delete fails.
 			this.m_UpdateCount++;
-			string sqlstr
-				= "DELETE FROM U11T "
+			return "DELETE FROM U11T "
 				+ " WHERE U11000 = " + SetDBString(this.m_MonthlyOwnerBillingID)
 				+ " AND U11903 = " + SetDBInt(this.m_RecoverUpCount);
-			return sqlstr;
 		}
 
 		/// <summary>
