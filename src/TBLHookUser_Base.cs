@@ -157,35 +157,35 @@ namespace lorrevia.com.BCL.DB
 
 		public virtual void Refresh(DBConnectionBase inConnection)
 		{
-			TBLHookUser tBLHookUser = TBLHookUser.GetTBLHookUser(HookID, inConnection);
-			if (tBLHookUser == null) throw new DBUserException("Refresh Error -- Data Not Found");
-			SetRefresh(tBLHookUser);
+			TBLHookUser tTBLHookUser = TBLHookUser.GetTBLHookUser(HookID, inConnection);
+			if (tTBLHookUser == null) throw new DBUserException("Refresh Error -- Data Not Found");
+			SetRefresh(tTBLHookUser);
 		}
 
 		public virtual void RefreshWithLock(DBConnectionBase inConnection)
 		{
-			TBLHookUser tBLHookUser = TBLHookUser.GetTBLHookUserWithLock(HookID, inConnection);
-			if (tBLHookUser == null) throw new DBUserException("Refresh Error -- Data Not Found");
-			SetRefresh(tBLHookUser);
+			TBLHookUser tTBLHookUser = TBLHookUser.GetTBLHookUserWithLock(HookID, inConnection);
+			if (tTBLHookUser == null) throw new DBUserException("Refresh Error -- Data Not Found");
+			SetRefresh(tTBLHookUser);
 		}
 		
 		public virtual bool RefreshWithCheck(DBConnectionBase inConnection)
 		{
-			TBLHookUser tBLHookUser = TBLHookUser.GetTBLHookUser(HookID, inConnection);
-			if (tBLHookUser == null) return false;
+			TBLHookUser tTBLHookUser = TBLHookUser.GetTBLHookUser(HookID, inConnection);
+			if (tTBLHookUser == null) return false;
 			// A differing count means another writer changed the row. Local values are kept and
 			// false is returned rather than being overwritten.
-			if (UpdateCount != tBLHookUser.UpdateCount) return false;
-			SetRefresh(tBLHookUser);
+			if (UpdateCount != tTBLHookUser.UpdateCount) return false;
+			SetRefresh(tTBLHookUser);
 			return true;
 		}
 
 		public virtual bool RefreshWithLockCheck(DBConnectionBase inConnection)
 		{
-			TBLHookUser tBLHookUser = TBLHookUser.GetTBLHookUserWithLock(HookID, inConnection);
-			if (tBLHookUser == null) return false;
-			if (UpdateCount != tBLHookUser.UpdateCount) return false;
-			SetRefresh(tBLHookUser);
+			TBLHookUser tTBLHookUser = TBLHookUser.GetTBLHookUserWithLock(HookID, inConnection);
+			if (tTBLHookUser == null) return false;
+			if (UpdateCount != tTBLHookUser.UpdateCount) return false;
+			SetRefresh(tTBLHookUser);
 			return true;
 		}
 
