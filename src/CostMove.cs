@@ -93,11 +93,11 @@ namespace lorrevia.com.BCL.DB
         public bool Same(bool inCostMove_Disable, string inCostMove_DepartmentName,
                     string inCostMove_DestinationNumber, string inCostMove_CostCenterNumber)
         {
-            if (!(DepartmentName == inCostMove_DepartmentName))
+            if (DepartmentName != inCostMove_DepartmentName)
                 return false;
-            if (!(DestinationNumber == inCostMove_DestinationNumber))
+            if (DestinationNumber != inCostMove_DestinationNumber)
                 return false;
-            if (!(CostCenterNumber == inCostMove_CostCenterNumber))
+            if (CostCenterNumber != inCostMove_CostCenterNumber)
                 return false;
             if (Disable != inCostMove_Disable)
                 return false;

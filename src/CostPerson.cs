@@ -131,11 +131,11 @@ namespace lorrevia.com.BCL.DB
         /// </summary>
         public bool Same(string inDepartmentName, string inPersonName, string inMailAddr)
         {
-            if (!(DepartmentName == inDepartmentName))
+            if (DepartmentName != inDepartmentName)
                 return false;
-            if (!(PersonName == inPersonName))
+            if (PersonName != inPersonName)
                 return false;
-            if (!(MailAddr == inMailAddr))
+            if (MailAddr != inMailAddr)
                 return false;
             return true;
         }

@@ -539,7 +539,7 @@ namespace lorrevia.com.BCL.DB
         /// </summary>
         public static TBLUniversalOwner GetTBLUniversalOwnerWithLock(string inPrimaryKey, DBConnectionBase inConnection)
         {
-            if (!(inConnection.InTransaction))
+            if (!inConnection.InTransaction)
             {
                 throw new DBUserException("Transaction Error");
             }
@@ -550,7 +550,7 @@ namespace lorrevia.com.BCL.DB
 
         public static TBLUniversalOwner GetTBLUniversalOwnerWithLock(string inPrimaryKey, DBConnectionBase inConnection, int inCommandTimeout)
         {
-            if (!(inConnection.InTransaction))
+            if (!inConnection.InTransaction)
             {
                 throw new DBUserException("Transaction Error");
             }
